@@ -9,7 +9,6 @@ using System.Globalization;
 using TelreRo.UI;
 using TelreRo.UI.Controls;
 using TelreRo.HomeManager.BLL;
-using TelreRo.HomeManager.BLL.UI;
 
 
 namespace TelreRo.HomeManager.UserControls
