@@ -171,5 +171,51 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() => Window.Dispose());
 		}
+
+		protected ListView List
+		{
+			get { return Window.InventoryList.InventorySummaryListView; }
+		}
+
+		/// <summary>Chooses a lookup list and one of its entries in the browser, as a user filters the list.</summary>
+		protected void Filter(string kind, string entry)
+		{
+			Ui.Field<ComboBox>(Window, "cboLookUpKind").SelectedItem = kind;
+			ListBox entries = Ui.Field<ListBox>(Window, "listLookUps");
+			entries.SelectedIndex = entries.FindStringExact(entry);
+		}
+
+		/// <summary>Adds an entry to a lookup list through the browser.</summary>
+		protected void AddLookUp(string kind, string entry)
+		{
+			Ui.Field<ComboBox>(Window, "cboLookUpKind").SelectedItem = kind;
+			Ui.Field<TextBox>(Window, "txtLookUp").Text = entry;
+			Ui.Field<Button>(Window, "btnAddLookUp").PerformClick();
+		}
+
+		protected void Click(string toolStripButton)
+		{
+			Ui.Field<ToolStripButton>(Window, toolStripButton).PerformClick();
+		}
+
+		/// <summary>New, a description, Save: an item in the chosen category and location.</summary>
+		protected void SaveNewItem(string description)
+		{
+			Click("toolStripButtonNew");
+			Window.InventoryGeneral.txtDescription.Text = description;
+			Click("toolStripButtonSave");
+		}
+
+		protected string[] ListedDescriptions()
+		{
+			return List.Items.Cast<ListViewItem>().Select(item => item.SubItems[1].Text).ToArray();
+		}
+
+		protected static int AssetCount()
+		{
+			BLL.Assets assets = new BLL.Assets();
+			assets.LoadAll();
+			return assets.RowCount;
+		}
 	}
 }

@@ -166,7 +166,6 @@ namespace TelreRo.HomeManager
 			this.btnAddLookUp = new Button();
 			this.btnRenameLookUp = new Button();
 			this.btnDeleteLookUp = new Button();
-			this.InventoryList = new InventorySummaryListViewControl();
 			this.panelItem = new Panel();
 			this.InventoryGeneral = new InventoryGeneralControl();
 			this.tableDetails = new TableLayoutPanel();
@@ -178,6 +177,9 @@ namespace TelreRo.HomeManager
 			this.panelFiles = new Panel();
 			this.FileAttachmentControl = new FileAttachments();
 			this.inventoryPictureControl2 = new InventoryPictureControl();
+			// Created last: when the database changes, the list reloads and selects an item after the
+			// item form's lists and the picture control have followed the change.
+			this.InventoryList = new InventorySummaryListViewControl();
 			this.SuspendLayout();
 			// 
 			// toolStripMain

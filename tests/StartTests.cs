@@ -1,0 +1,76 @@
+using System.IO;
+using System.Windows.Forms;
+using TelreRo.Common.DAL;
+using TelreRo.HomeManager.BLL;
+using TelreRo.HomeManager.Properties;
+using Xunit;
+
+namespace TelreRo.HomeManager.Tests
+{
+	/// <summary>Job 1: the start opens or creates the database and the main window, filter restored.</summary>
+	public class StartTests
+	{
+		[Fact]
+		public void Start_OnMissingFile_CreatesDatabaseFromSchema_AndOpensMainWindow()
+		{
+			string path = Ui.NewDatabasePath();
+			Ui.Run(() =>
+			{
+				using (inventoryForm window = Ui.Start(path, "Location", 0))
+				{
+					Assert.True(File.Exists(path));
+					Assert.Equal(path, ApplicationModel.DatabasePath);
+					Assert.Same(window, ApplicationModel.InventoryForm);
+					Assert.Equal("Location", Ui.Field<ComboBox>(window, "cboLookUpKind").Text);
+					Assert.Equal(new[] { "In use", "In storage", "Lent out", "Sold" }, Texts(window.InventoryGeneral.cboStatus));
+					Assert.Equal(new[] { "New", "Good", "Fair", "Poor" }, Texts(window.InventoryGeneral.cboCondition));
+					Assert.Empty(window.InventoryList.InventorySummaryListView.Items);
+					Assert.NotEqual(string.Empty, Settings.Default.ClientGUID);
+				}
+			});
+		}
+
+		[Fact]
+		public void Start_RestoresSavedFilter_AndListsTheItemsItSelects()
+		{
+			string path = Ui.NewDatabasePath();
+			EntryPoint.InitializeDatabase(new FileInfo(path));
+			Locations locations = new Locations();
+			locations.AddNew();
+			locations.Description = "Attic";
+			locations.AddNew();
+			locations.Description = "Garage";
+			locations.Save();
+			int garage = locations.LocationID;
+			Assets assets = new Assets();
+			foreach (string description in new[] { "Drill", "Saw", "Lamp" })
+			{
+				assets.AddNew();
+				assets.Description = description;
+				assets.Location_ID = description == "Lamp" ? garage - 1 : garage;
+			}
+			assets.Save();
+
+			Ui.Run(() =>
+			{
+				using (inventoryForm window = Ui.Start(path, "Location", garage))
+				{
+					ListView list = window.InventoryList.InventorySummaryListView;
+					Assert.Equal(new[] { "Drill", "Saw" }, new[] { list.Items[0].SubItems[1].Text, list.Items[1].SubItems[1].Text });
+					Assert.Equal(2, list.Items.Count);
+					Assert.Equal("Garage", list.Items[0].SubItems[2].Text);
+					Assert.Equal("Location", list.Columns[2].Text);
+					Assert.Equal("Drill", window.InventoryGeneral.txtDescription.Text);
+					Assert.Equal(TelreRoDatabase.DatabasePath, path);
+				}
+			});
+		}
+
+		private static string[] Texts(ComboBox combo)
+		{
+			string[] texts = new string[combo.Items.Count];
+			for (int i = 0; i < texts.Length; i++) texts[i] = combo.Items[i].ToString();
+			return texts;
+		}
+	}
+}
