@@ -38,10 +38,20 @@ namespace TelreRo.Common
 			}
 		}
 
-		/// <summary>Opens the file with the desktop's default program for its type.</summary>
+		/// <summary>
+		/// Opens the file with the desktop's default program for its type: through the shell on Windows,
+		/// through xdg-open elsewhere (Mono's shell execute runs only programs there).
+		/// </summary>
 		public static void OpenFile(string fileName)
 		{
-			Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				Process.Start("xdg-open", "\"" + fileName + "\"");
+			}
+			else
+			{
+				Process.Start(new ProcessStartInfo(fileName) { UseShellExecute = true });
+			}
 		}
 
 		/// <summary>Removes the record locks this client holds.</summary>

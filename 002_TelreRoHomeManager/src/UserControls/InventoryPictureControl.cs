@@ -158,10 +158,7 @@ namespace TelreRo.HomeManager.UserControls
 				} 
 				catch (System.ComponentModel.Win32Exception)
 				{
-					System.Diagnostics.ProcessStartInfo psi;
-					psi = new System.Diagnostics.ProcessStartInfo("iexplore", TEMPFilepath);
-					psi.WorkingDirectory = @"C:\";
-					System.Diagnostics.Process.Start(psi);				
+					Utilities.OpenFile(TEMPFilepath);
 				}
 
 			}
