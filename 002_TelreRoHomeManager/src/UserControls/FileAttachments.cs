@@ -471,8 +471,8 @@ namespace TelreRo.HomeManager.UserControls
 			TelreRo.HomeManager.BLL.FileAttachments loadFileAttachment;
 
 			if (lvi.SubItems[1].Text.Contains("NotSaved")) 
-			{   //this means that it is newly attached and not in the database yet
-				setFileIndexToSelectedFile(lvi.Index);
+			{   //this means that it is newly attached and not in the database yet; the saved files come first in the list
+				setFileIndexToSelectedFile(lvi.Index - (metaDataFiles.RowCount - dataFiles.RowCount));
 				return dataFiles.FileData;
 			} else
 			{
