@@ -19,9 +19,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				AddLookUp("Location", "House");
-				AddLookUp("Category", "Kitchen");
-				Filter("Category", "Kitchen");
+				KitchenInTheHouse();
 				Ui.Call(List, "OnDragDrop", Ui.FileDrop(Ui.Picture("wide.jpg", 1200, 800), Ui.Picture("tall.png", 500, 900), Ui.Picture("small.bmp", 100, 50), Ui.TextFile("notes.txt", "x")));
 
 				Assert.Equal(new[] { "wide.jpg", "tall.png", "small.bmp" }, ListedDescriptions());
@@ -38,9 +36,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				AddLookUp("Location", "House");
-				AddLookUp("Category", "Kitchen");
-				Filter("Category", "Kitchen");
+				KitchenInTheHouse();
 				Assert.Throws<ArgumentException>(() => Ui.Call(List, "OnDragDrop", Ui.FileDrop(Ui.TextFile("broken.jpg", "not an image"))));
 				Assert.Equal(1, AssetCount());
 				Assert.False(new AssetPictures().LoadAll());
@@ -79,20 +75,13 @@ namespace TelreRo.HomeManager.Tests
 			Attached.Items[index].Selected = true;
 		}
 
-		private void SavedKettle()
-		{
-			AddLookUp("Location", "House");
-			AddLookUp("Category", "Kitchen");
-			Filter("Category", "Kitchen");
-			SaveNewItem("Kettle");
-		}
-
 		[Fact]
 		public void Attachments_SavedWithTheItem_ListedAgain_SavedAsOpenedAndDeleted()
 		{
 			Ui.Run(() =>
 			{
-				SavedKettle();
+				KitchenInTheHouse();
+				SaveNewItem("Kettle");
 				string manual = Ui.TextFile("manual.txt", "Descale monthly.");
 				Ui.Call(Files, "OnDragDrop", Ui.FileDrop(Ui.Picture("photo.png", 40, 30), manual));
 				Assert.Equal(new[] { "NotSaved1", "NotSaved2" }, Attached.Items.Cast<ListViewItem>().Select(item => item.SubItems[1].Text));
@@ -115,6 +104,7 @@ namespace TelreRo.HomeManager.Tests
 
 				string copy = Path.Combine(Ui.TempFolder, Guid.NewGuid() + ".txt");
 				SelectAttachment(1);
+				Ui.Field<SaveFileDialog>(Files, "saveFileDialog1").InitialDirectory = Ui.DialogFolder;
 				using (new Dialogs(new[] { "Save" }, copy))
 				{
 					Ui.Call(Files, "toolStripButtonSave_Click", null, EventArgs.Empty);
@@ -142,7 +132,8 @@ namespace TelreRo.HomeManager.Tests
 				using (Dialogs dialogs = new Dialogs("OK"))
 				{
 					Ui.Call(Files, "OnDragDrop", Ui.FileDrop(manual));
-					SavedKettle();
+					KitchenInTheHouse();
+					SaveNewItem("Kettle");
 					int kettle = Files.RecordNumber;
 					Files.RecordNumber = 0;
 					Files.Build();
@@ -192,9 +183,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				AddLookUp("Location", "House");
-				AddLookUp("Category", "Kitchen");
-				Filter("Category", "Kitchen");
+				KitchenInTheHouse();
 				SaveNewItem("Kettle");
 				InventoryPictureControl pictures = Window.inventoryPictureControl2;
 				Label label = Ui.Field<Label>(pictures, "labelPictureNavIndicator");
@@ -206,6 +195,7 @@ namespace TelreRo.HomeManager.Tests
 				Assert.Equal("2 of 2", label.Text);
 
 				Window.InventoryGeneral.txtBrand.Text = "Hot";
+				Ui.Field<OpenFileDialog>(pictures, "openFileDialog1").InitialDirectory = Ui.DialogFolder;
 				using (new Dialogs(new[] { "Open" }, Ui.Picture("c.png", 50, 20)))
 				{
 					press("toolBarButtonNew");

@@ -76,6 +76,12 @@ namespace TelreRo.HomeManager.Tests
 
 		public static readonly string TempFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "HomeManagerTests")).FullName;
 
+		/// <summary>
+		/// Where the tests start a file dialog: an empty folder. Mono's dialog reads the files it lists,
+		/// and waits forever on a named pipe (as in /tmp) or an open database file.
+		/// </summary>
+		public static readonly string DialogFolder = Directory.CreateDirectory(Path.Combine(TempFolder, "dialog")).FullName;
+
 		public static string Picture(string name, int width, int height)
 		{
 			string path = Path.Combine(TempFolder, name);
@@ -191,6 +197,14 @@ namespace TelreRo.HomeManager.Tests
 			Ui.Field<ComboBox>(Window, "cboLookUpKind").SelectedItem = kind;
 			Ui.Field<TextBox>(Window, "txtLookUp").Text = entry;
 			Ui.Field<Button>(Window, "btnAddLookUp").PerformClick();
+		}
+
+		/// <summary>A category and a location, the list filtered on the category: ready for items.</summary>
+		protected void KitchenInTheHouse()
+		{
+			AddLookUp("Location", "House");
+			AddLookUp("Category", "Kitchen");
+			Filter("Category", "Kitchen");
 		}
 
 		protected void Click(string toolStripButton)

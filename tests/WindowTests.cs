@@ -39,7 +39,8 @@ namespace TelreRo.HomeManager.Tests
 			{
 				ApplicationModel.SelectedFilterValue = types.AssetTypeID;
 				Assert.Empty(List.Items);
-				using (Dialogs dialogs = new Dialogs(new[] { "Open" }, other))
+				Ui.Field<OpenFileDialog>(Window, "openDatabaseDialog").InitialDirectory = Ui.DialogFolder;
+				using (new Dialogs(new[] { "Open" }, other))
 				{
 					Click("toolStripButtonOpen");
 				}
@@ -61,7 +62,13 @@ namespace TelreRo.HomeManager.Tests
 			{
 				ListBox entries = Ui.Field<ListBox>(Window, "listLookUps");
 				TextBox text = Ui.Field<TextBox>(Window, "txtLookUp");
-				InventoryGeneralControl_Combos(out var combos);
+				var combos = new System.Collections.Generic.Dictionary<string, ComboBox>
+				{
+					{ "Category", Window.InventoryGeneral.cboCategory },
+					{ "Location", Window.InventoryGeneral.cboLocation },
+					{ "Status", Window.InventoryGeneral.cboStatus },
+					{ "Condition", Window.InventoryGeneral.cboCondition }
+				};
 				foreach (var kind in combos)
 				{
 					Ui.Field<ComboBox>(Window, "cboLookUpKind").SelectedItem = kind.Key;
@@ -82,17 +89,6 @@ namespace TelreRo.HomeManager.Tests
 					Assert.DoesNotContain("Barn", Texts(kind.Value));
 				}
 			});
-		}
-
-		private void InventoryGeneralControl_Combos(out System.Collections.Generic.Dictionary<string, ComboBox> combos)
-		{
-			combos = new System.Collections.Generic.Dictionary<string, ComboBox>
-			{
-				{ "Category", Window.InventoryGeneral.cboCategory },
-				{ "Location", Window.InventoryGeneral.cboLocation },
-				{ "Status", Window.InventoryGeneral.cboStatus },
-				{ "Condition", Window.InventoryGeneral.cboCondition }
-			};
 		}
 
 		private static string[] Texts(ComboBox combo)
@@ -142,13 +138,6 @@ namespace TelreRo.HomeManager.Tests
 	/// <summary>Jobs 5 and 6: an item saved from the item form, selected again in the list.</summary>
 	public class SaveAndSelectTests : MainWindowTest
 	{
-		private void KitchenAndHouse()
-		{
-			AddLookUp("Location", "House");
-			AddLookUp("Category", "Kitchen");
-			Filter("Category", "Kitchen");
-		}
-
 		[Fact]
 		public void Save_WithoutCategoryOrLocation_ShowsItsMessage_AndSavesNothing()
 		{
@@ -171,7 +160,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				KitchenAndHouse();
+				KitchenInTheHouse();
 				SaveNewItem("Kettle");
 				Assert.Equal(new[] { "Kettle" }, ListedDescriptions());
 				Assert.True(List.Items[0].Selected);
@@ -194,7 +183,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				KitchenAndHouse();
+				KitchenInTheHouse();
 				for (int i = 1; i <= 5; i++) SaveNewItem("Item " + i);
 				using (Dialogs dialogs = new Dialogs("OK"))
 				{
@@ -210,7 +199,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				KitchenAndHouse();
+				KitchenInTheHouse();
 				Click("toolStripButtonNew");
 				var form = Window.InventoryGeneral;
 				form.txtDescription.Text = "Fridge";
@@ -255,9 +244,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				AddLookUp("Location", "House");
-				AddLookUp("Category", "Kitchen");
-				Filter("Category", "Kitchen");
+				KitchenInTheHouse();
 				SaveNewItem("Kettle");
 				SaveNewItem("Toaster");
 				KeyEventArgs delete = new KeyEventArgs(Keys.Delete);
@@ -281,9 +268,7 @@ namespace TelreRo.HomeManager.Tests
 		{
 			Ui.Run(() =>
 			{
-				AddLookUp("Location", "House");
-				AddLookUp("Category", "Kitchen");
-				Filter("Category", "Kitchen");
+				KitchenInTheHouse();
 				SaveNewItem("Kettle");
 				Window.InventoryGeneral.txtBrand.Text = "Hot";
 				Click("toolStripButtonSave");
