@@ -46,10 +46,7 @@ namespace TelreRo.HomeManager.Tests
 
 		private static Size PictureSize(int assetID)
 		{
-			AssetPictures pictures = new AssetPictures();
-			pictures.Where.Asset_ID.Value = assetID;
-			pictures.Query.Load();
-			using (Bitmap bitmap = new Bitmap(new MemoryStream(pictures.PictureFile)))
+			using (Bitmap bitmap = new Bitmap(new MemoryStream(Ui.PicturesOf(assetID).PictureFile)))
 			{
 				return bitmap.Size;
 			}
@@ -224,10 +221,7 @@ namespace TelreRo.HomeManager.Tests
 				press("toolBarButtonDelete");
 				Assert.Equal("2 of 2", label.Text);
 				Assert.Equal(40, box.Image.Width);
-				AssetPictures stored = new AssetPictures();
-				stored.Where.Asset_ID.Value = ApplicationModel.SelectedAssetID;
-				stored.Query.Load();
-				Assert.Equal(2, stored.RowCount);
+				Assert.Equal(2, Ui.PicturesOf(ApplicationModel.SelectedAssetID).RowCount);
 			});
 		}
 	}

@@ -22,8 +22,8 @@ namespace TelreRo.HomeManager.Tests
 					Assert.Equal(path, ApplicationModel.DatabasePath);
 					Assert.Same(window, ApplicationModel.InventoryForm);
 					Assert.Equal("Location", Ui.Field<ComboBox>(window, "cboLookUpKind").Text);
-					Assert.Equal(new[] { "In use", "In storage", "Lent out", "Sold" }, Texts(window.InventoryGeneral.cboStatus));
-					Assert.Equal(new[] { "New", "Good", "Fair", "Poor" }, Texts(window.InventoryGeneral.cboCondition));
+					Assert.Equal(new[] { "In use", "In storage", "Lent out", "Sold" }, Ui.Texts(window.InventoryGeneral.cboStatus));
+					Assert.Equal(new[] { "New", "Good", "Fair", "Poor" }, Ui.Texts(window.InventoryGeneral.cboCondition));
 					Assert.Empty(window.InventoryList.InventorySummaryListView.Items);
 					Assert.NotEqual(string.Empty, Settings.Default.ClientGUID);
 				}
@@ -64,13 +64,6 @@ namespace TelreRo.HomeManager.Tests
 					Assert.Equal(TelreRoDatabase.DatabasePath, path);
 				}
 			});
-		}
-
-		private static string[] Texts(ComboBox combo)
-		{
-			string[] texts = new string[combo.Items.Count];
-			for (int i = 0; i < texts.Length; i++) texts[i] = combo.Items[i].ToString();
-			return texts;
 		}
 	}
 }

@@ -64,6 +64,20 @@ namespace TelreRo.HomeManager.Tests
 			}
 		}
 
+		public static string[] Texts(ComboBox combo)
+		{
+			return combo.Items.Cast<object>().Select(item => item.ToString()).ToArray();
+		}
+
+		/// <summary>The stored pictures of an item.</summary>
+		public static BLL.AssetPictures PicturesOf(int assetID)
+		{
+			BLL.AssetPictures pictures = new BLL.AssetPictures();
+			pictures.Where.Asset_ID.Value = assetID;
+			pictures.Query.Load();
+			return pictures;
+		}
+
 		public static DragEventArgs FileDrop(params string[] files)
 		{
 			return new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);

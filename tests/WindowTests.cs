@@ -75,25 +75,20 @@ namespace TelreRo.HomeManager.Tests
 					int before = entries.Items.Count;
 					AddLookUp(kind.Key, "Shed");
 					Assert.Equal(before + 1, entries.Items.Count);
-					Assert.Contains("Shed", Texts(kind.Value));
+					Assert.Contains("Shed", Ui.Texts(kind.Value));
 
 					entries.SelectedIndex = entries.Items.Count - 1;
 					text.Text = "Barn";
 					Ui.Field<Button>(Window, "btnRenameLookUp").PerformClick();
-					Assert.Contains("Barn", Texts(kind.Value));
-					Assert.DoesNotContain("Shed", Texts(kind.Value));
+					Assert.Contains("Barn", Ui.Texts(kind.Value));
+					Assert.DoesNotContain("Shed", Ui.Texts(kind.Value));
 
 					entries.SelectedIndex = entries.Items.Count - 1;
 					Ui.Field<Button>(Window, "btnDeleteLookUp").PerformClick();
 					Assert.Equal(before, entries.Items.Count);
-					Assert.DoesNotContain("Barn", Texts(kind.Value));
+					Assert.DoesNotContain("Barn", Ui.Texts(kind.Value));
 				}
 			});
-		}
-
-		private static string[] Texts(ComboBox combo)
-		{
-			return combo.Items.Cast<object>().Select(item => item.ToString()).ToArray();
 		}
 	}
 
