@@ -65,5 +65,23 @@ namespace TelreRo.HomeManager.Tests
 				}
 			});
 		}
+
+		[Fact]
+		public void ClosedWindow_ItsListAndAttachmentsNoLongerFollowTheModel()
+		{
+			Ui.Run(() =>
+			{
+				inventoryForm window = Ui.Start(Ui.NewDatabasePath(), "Category", 0);
+				ListView list = window.InventoryList.InventorySummaryListView;
+				ToolStripButton saveAs = Ui.Field<ToolStripButton>(window.FileAttachmentControl, "toolStripButtonSave");
+				window.Dispose();
+				list.Items.Add("1");
+				saveAs.Enabled = true;
+				ApplicationModel.SelectedFilterValue = 1;
+				Application.RaiseIdle(System.EventArgs.Empty);
+				Assert.Single(list.Items);
+				Assert.True(saveAs.Enabled);
+			});
+		}
 	}
 }

@@ -38,12 +38,13 @@ namespace TelreRo.HomeManager
 		private Panel panelItem;
 		private TableLayoutPanel tableDetails;
 		private Panel panelFiles;
+		private EventHandler reload;
 
 		public inventoryForm()
 		{
 			InitializeComponent();
 			ApplicationModel.FilterTypeChanged += new EventHandler(ApplicationModel_FilterTypeChanged);
-			EventHandler reload = new EventHandler(LoadLookUps);
+			reload = new EventHandler(LoadLookUps);
 			ApplicationModel.CategoryAdded += reload;
 			ApplicationModel.CategoryEdited += reload;
 			ApplicationModel.CategoryDeleted += reload;
@@ -57,6 +58,26 @@ namespace TelreRo.HomeManager
 			ApplicationModel.ConditionEdited += reload;
 			ApplicationModel.ConditionDeleted += reload;
 			ApplicationModel.ConnectionStringChanged += reload;
+		}
+
+		/// <summary>Leaves the model's events, which would keep a closed window alive.</summary>
+		protected override void Dispose(bool disposing)
+		{
+			ApplicationModel.FilterTypeChanged -= new EventHandler(ApplicationModel_FilterTypeChanged);
+			ApplicationModel.CategoryAdded -= reload;
+			ApplicationModel.CategoryEdited -= reload;
+			ApplicationModel.CategoryDeleted -= reload;
+			ApplicationModel.LocationAdded -= reload;
+			ApplicationModel.LocationEdited -= reload;
+			ApplicationModel.LocationDeleted -= reload;
+			ApplicationModel.StatusAdded -= reload;
+			ApplicationModel.StatusEdited -= reload;
+			ApplicationModel.StatusDeleted -= reload;
+			ApplicationModel.ConditionAdded -= reload;
+			ApplicationModel.ConditionEdited -= reload;
+			ApplicationModel.ConditionDeleted -= reload;
+			ApplicationModel.ConnectionStringChanged -= reload;
+			base.Dispose(disposing);
 		}
 
 		/// <summary>Shows the entries of the chosen lookup list.</summary>

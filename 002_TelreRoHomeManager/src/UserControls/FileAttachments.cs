@@ -45,6 +45,7 @@ namespace TelreRo.HomeManager.UserControls
 			{
 				components.Dispose();
 			}
+			System.Windows.Forms.Application.Idle -= new EventHandler(Application_Idle);
 			base.Dispose(disposing);
 		}
 

@@ -28,24 +28,48 @@ namespace TelreRo.HomeManager.UserControls
 		public TextBox currCurrentValue;
 		public TextBox currReplacementValue;
 		private TableLayoutPanel tableFields;
+		private EventHandler categoryChanged, locationChanged, statusChanged, conditionChanged;
 
 		public InventoryGeneralControl()
 		{
 			InitializeComponent();
 			LoadAllLookUps(null, null);
-			ApplicationModel.CategoryAdded += delegate { LoadLookUps(cboCategory, "Category"); };
-			ApplicationModel.CategoryEdited += delegate { LoadLookUps(cboCategory, "Category"); };
-			ApplicationModel.CategoryDeleted += delegate { LoadLookUps(cboCategory, "Category"); };
-			ApplicationModel.LocationAdded += delegate { LoadLookUps(cboLocation, "Location"); };
-			ApplicationModel.LocationEdited += delegate { LoadLookUps(cboLocation, "Location"); };
-			ApplicationModel.LocationDeleted += delegate { LoadLookUps(cboLocation, "Location"); };
-			ApplicationModel.StatusAdded += delegate { LoadLookUps(cboStatus, "Status"); };
-			ApplicationModel.StatusEdited += delegate { LoadLookUps(cboStatus, "Status"); };
-			ApplicationModel.StatusDeleted += delegate { LoadLookUps(cboStatus, "Status"); };
-			ApplicationModel.ConditionAdded += delegate { LoadLookUps(cboCondition, "Condition"); };
-			ApplicationModel.ConditionEdited += delegate { LoadLookUps(cboCondition, "Condition"); };
-			ApplicationModel.ConditionDeleted += delegate { LoadLookUps(cboCondition, "Condition"); };
+			categoryChanged = delegate { LoadLookUps(cboCategory, "Category"); };
+			locationChanged = delegate { LoadLookUps(cboLocation, "Location"); };
+			statusChanged = delegate { LoadLookUps(cboStatus, "Status"); };
+			conditionChanged = delegate { LoadLookUps(cboCondition, "Condition"); };
+			ApplicationModel.CategoryAdded += categoryChanged;
+			ApplicationModel.CategoryEdited += categoryChanged;
+			ApplicationModel.CategoryDeleted += categoryChanged;
+			ApplicationModel.LocationAdded += locationChanged;
+			ApplicationModel.LocationEdited += locationChanged;
+			ApplicationModel.LocationDeleted += locationChanged;
+			ApplicationModel.StatusAdded += statusChanged;
+			ApplicationModel.StatusEdited += statusChanged;
+			ApplicationModel.StatusDeleted += statusChanged;
+			ApplicationModel.ConditionAdded += conditionChanged;
+			ApplicationModel.ConditionEdited += conditionChanged;
+			ApplicationModel.ConditionDeleted += conditionChanged;
 			ApplicationModel.ConnectionStringChanged += new EventHandler(LoadAllLookUps);
+		}
+
+		/// <summary>Leaves the model's events, which would keep a closed window's control alive.</summary>
+		protected override void Dispose(bool disposing)
+		{
+			ApplicationModel.CategoryAdded -= categoryChanged;
+			ApplicationModel.CategoryEdited -= categoryChanged;
+			ApplicationModel.CategoryDeleted -= categoryChanged;
+			ApplicationModel.LocationAdded -= locationChanged;
+			ApplicationModel.LocationEdited -= locationChanged;
+			ApplicationModel.LocationDeleted -= locationChanged;
+			ApplicationModel.StatusAdded -= statusChanged;
+			ApplicationModel.StatusEdited -= statusChanged;
+			ApplicationModel.StatusDeleted -= statusChanged;
+			ApplicationModel.ConditionAdded -= conditionChanged;
+			ApplicationModel.ConditionEdited -= conditionChanged;
+			ApplicationModel.ConditionDeleted -= conditionChanged;
+			ApplicationModel.ConnectionStringChanged -= new EventHandler(LoadAllLookUps);
+			base.Dispose(disposing);
 		}
 
 		/// <summary>

@@ -453,6 +453,8 @@ namespace TelreRo.HomeManager.UserControls
 			{
 				components.Dispose();
 			}
+			Application.Idle -= new EventHandler(Application_Idle);
+			ApplicationModel.ConnectionStringChanged -= new EventHandler(ApplicationModel_ConnectionStringChanged);
 			base.Dispose(disposing);
 		}
 

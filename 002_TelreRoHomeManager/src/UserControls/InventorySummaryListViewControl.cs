@@ -209,6 +209,11 @@ namespace TelreRo.HomeManager.UserControls
                     components.Dispose();
                     }
                 }
+            ApplicationModel.SelectedFilterValueChanged -= new EventHandler(ApplicationModel_SelectedFilterValueChanged);
+            ApplicationModel.AssetDeleted -= new EventHandler(ApplicationModel_AssetDeleted);
+            ApplicationModel.AssetAdded -= new EventHandler(ApplicationModel_AssetAdded);
+            ApplicationModel.AssetEdited -= new EventHandler(ApplicationModel_AssetEdited);
+            ApplicationModel.ConnectionStringChanged -= new EventHandler(ApplicationModel_ConnectionStringChanged);
             base.Dispose(disposing);
             }
         private void InitializeComponent()
