@@ -141,13 +141,17 @@ namespace TelreRo.HomeManager.Tests
 					{
 						Ui.Call(Files, "OnDragDrop", Ui.FileDrop(manual));
 					}
-					Ui.Call(Files, "OnDragDrop", Ui.FileDrop(Ui.TextFile("broken.png", "not an image")));
+					string broken = Ui.TextFile("broken.png", "not an image");
+					Ui.Call(Files, "OnDragDrop", Ui.FileDrop(broken));
 					Assert.Empty(Attached.Items);
-					Assert.Equal(4, dialogs.Shown.Count);
+					Ui.Call(Files, "OnDragDrop", Ui.FileDrop(manual, broken));
+					Assert.Equal(new[] { "refused.txt" }, Attached.Items.Cast<ListViewItem>().Select(item => item.SubItems[2].Text));
+					Assert.Equal(5, dialogs.Shown.Count);
 					Assert.Contains("must be selected", dialogs.Shown[0]);
 					Assert.Contains("must be saved", dialogs.Shown[1]);
 					Assert.Contains("in use by another process", dialogs.Shown[2]);
 					Assert.Contains("appeared to be a type of image", dialogs.Shown[3]);
+					Assert.Contains("appeared to be a type of image", dialogs.Shown[4]);
 				}
 			});
 		}
@@ -222,6 +226,9 @@ namespace TelreRo.HomeManager.Tests
 				Assert.Equal("2 of 2", label.Text);
 				Assert.Equal(40, box.Image.Width);
 				Assert.Equal(2, Ui.PicturesOf(ApplicationModel.SelectedAssetID).RowCount);
+
+				Ui.Call(box, "OnDragDrop", Ui.FileDrop(Ui.Picture("wide.png", 1200, 100)));
+				Assert.InRange(box.Width, 1, pictures.Width);
 			});
 		}
 	}

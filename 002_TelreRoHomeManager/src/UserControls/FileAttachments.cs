@@ -304,7 +304,7 @@ namespace TelreRo.HomeManager.UserControls
 
 		private int imageIndex(string fileName)
 		{
-			switch (fileName.Substring(fileName.Length-3).ToLower())
+			switch (fileName.Substring(Math.Max(0, fileName.Length-3)).ToLower())
 			{
 				case "mdb":
 					return 1;
@@ -412,20 +412,23 @@ namespace TelreRo.HomeManager.UserControls
             catch (InvalidImageException)
 			{
 				TelreRo.Common.Forms.MessageBoxInformation.Show(Application.ProductName + " is unable to attach the file.  The file appeared to be a type of image, but the graphics processing could not complete.", "Cannot attach file");
-				this.dataFiles.RejectChanges();
-				this.metaDataFiles.RejectChanges();
+				this.dataFiles.MarkAsDeleted();
+				this.metaDataFiles.MarkAsDeleted();
+				return;
 			}
             catch (FileInUseException)
 			{
 				TelreRo.Common.Forms.MessageBoxInformation.Show(Application.ProductName + " is unable to attach the file because is is in use by another process.  If the file is open in another window, please close the file and try again.", "Cannot attach file");
-				this.dataFiles.RejectChanges();
-				this.metaDataFiles.RejectChanges();
+				this.dataFiles.MarkAsDeleted();
+				this.metaDataFiles.MarkAsDeleted();
+				return;
 			} 
 			catch (System.IO.IOException)
 			{
 				TelreRo.Common.Forms.MessageBoxInformation.Show(Application.ProductName + " is unable to attach the file due to an IO Error attempting to read the file.  Please confirm that the file name is correct and that you have exclusive access to the file.", "Cannot attach file");
-				this.dataFiles.RejectChanges();
-				this.metaDataFiles.RejectChanges();
+				this.dataFiles.MarkAsDeleted();
+				this.metaDataFiles.MarkAsDeleted();
+				return;
 			}
 
 			this.loadFiles(this.metaDataFiles);
