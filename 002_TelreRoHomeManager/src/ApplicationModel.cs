@@ -765,12 +765,13 @@ namespace TelreRo.HomeManager
             // empty array instead of an exception. A file that cannot be opened as a bitmap still
             // throws, because the constructor runs before the try.
             Bitmap bm = new Bitmap(fileName);
+            Bitmap original = bm;
             try
             {
                 if (reSize)
                 {
                     // After a resize, bm refers to the thumbnail, so the finally block disposes
-                    // the thumbnail.
+                    // both the thumbnail and the original.
                     bm = (Bitmap)resizeImage(bm);
                 }
                 MemoryStream stream = new MemoryStream();
@@ -784,6 +785,7 @@ namespace TelreRo.HomeManager
             finally
             {
                 bm.Dispose();
+                original.Dispose();
             }
         }
 

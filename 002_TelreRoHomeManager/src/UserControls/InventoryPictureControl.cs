@@ -104,7 +104,9 @@ namespace TelreRo.HomeManager.UserControls
 					MemoryStream mStream = new System.IO.MemoryStream(byteBLOBData);
 					Bitmap photo = new Bitmap(mStream);
 
+					Image shown = pictureBox2.Image;
 					pictureBox2.Image = photo;
+					if (shown != null) shown.Dispose();
 					sizePictureBox();
 
 					currentpictureid = pictures.PictureID;
@@ -138,11 +140,13 @@ namespace TelreRo.HomeManager.UserControls
 				{
 					photo = new Bitmap(mStream);
 					photo.Save(TEMPFilepath, ImageFormat.Jpeg);
+					photo.Dispose();
 				} 
 				catch (ArgumentException) 
 				{
 					string html = Application.ProductName + " is unable to open this image format.";
 					MessageBoxInformation.Show(html, "Unrecognized image format");
+					return;
 				}
 
 				System.Windows.Forms.Application.DoEvents();
@@ -160,6 +164,7 @@ namespace TelreRo.HomeManager.UserControls
 				{
 					Utilities.OpenFile(TEMPFilepath);
 				}
+				p.Dispose();
 
 			}
 
@@ -178,7 +183,7 @@ namespace TelreRo.HomeManager.UserControls
 				float tempheight = this.Height - 40;
 				float tempwidth = this.Width;
 
-				if (photo.Height < this.Height)
+				if (photo.Height < tempheight)
 				{
 					tempheight = photo.Height;
 				}
@@ -198,8 +203,11 @@ namespace TelreRo.HomeManager.UserControls
 					pictureBox2.Width = Convert.ToInt32(tempwidth);
 					pictureBox2.Height = Convert.ToInt32(height * (tempwidth / width));
 
-					pictureBox2.Height = Convert.ToInt32(tempheight);
-					pictureBox2.Width = Convert.ToInt32(width * (tempheight / height));
+					if (pictureBox2.Height > tempheight)
+					{
+						pictureBox2.Height = Convert.ToInt32(tempheight);
+						pictureBox2.Width = Convert.ToInt32(width * (tempheight / height));
+					}
 
 				}
 			}
