@@ -38,13 +38,12 @@ namespace TelreRo.HomeManager
 		private Panel panelItem;
 		private TableLayoutPanel tableDetails;
 		private Panel panelFiles;
-		private EventHandler reload;
 
 		public inventoryForm()
 		{
 			InitializeComponent();
 			ApplicationModel.FilterTypeChanged += new EventHandler(ApplicationModel_FilterTypeChanged);
-			reload = new EventHandler(LoadLookUps);
+			EventHandler reload = new EventHandler(LoadLookUps);
 			ApplicationModel.CategoryAdded += reload;
 			ApplicationModel.CategoryEdited += reload;
 			ApplicationModel.CategoryDeleted += reload;
@@ -64,6 +63,7 @@ namespace TelreRo.HomeManager
 		protected override void Dispose(bool disposing)
 		{
 			ApplicationModel.FilterTypeChanged -= new EventHandler(ApplicationModel_FilterTypeChanged);
+			EventHandler reload = new EventHandler(LoadLookUps);
 			ApplicationModel.CategoryAdded -= reload;
 			ApplicationModel.CategoryEdited -= reload;
 			ApplicationModel.CategoryDeleted -= reload;
