@@ -197,11 +197,11 @@ namespace TelreRo.HomeManager
 
         public static void AddStatus(LookUpField luf)
         {
-            StatusValues c = new StatusValues();
-            c.AddNew();
-            c.StatusDescription = luf.Description;
-            c.Save();
-            luf.Value = c.StatusID;
+            StatusValues s = new StatusValues();
+            s.AddNew();
+            s.StatusDescription = luf.Description;
+            s.Save();
+            luf.Value = s.StatusID;
             if (StatusAdded != null)
             {
                 StatusAdded(luf, null);
@@ -250,10 +250,10 @@ namespace TelreRo.HomeManager
 
         public static void DeleteStatus(LookUpField luf)
         {
-            StatusValues c = new StatusValues();
-            c.LoadByPrimaryKey(luf.Value);
-            c.MarkAsDeleted();
-            c.Save();
+            StatusValues s = new StatusValues();
+            s.LoadByPrimaryKey(luf.Value);
+            s.MarkAsDeleted();
+            s.Save();
             if (StatusDeleted != null)
             {
                 StatusDeleted(luf, null);
@@ -302,10 +302,10 @@ namespace TelreRo.HomeManager
 
         public static void EditStatus(LookUpField luf, LookUpField newluf)
         {
-            StatusValues c = new StatusValues();
-            c.LoadByPrimaryKey(luf.Value);
-            c.StatusDescription = newluf.Description;
-            c.Save();
+            StatusValues s = new StatusValues();
+            s.LoadByPrimaryKey(luf.Value);
+            s.StatusDescription = newluf.Description;
+            s.Save();
             if (StatusEdited != null)
             {
                 StatusEdited(luf, null);

@@ -317,7 +317,7 @@ namespace TelreRo.HomeManager.UserControls
 
 		protected bool GetFileName(out string[] filename,System.Windows.Forms.DragEventArgs e)
 		{
-			bool Details = false;
+			bool result = false;
 			int CurrentLength = 0;
 
 			string[] AllowableFiles = (string[])e.Data.GetData(DataFormats.FileDrop);
@@ -325,19 +325,19 @@ namespace TelreRo.HomeManager.UserControls
 			if ((e.AllowedEffect & DragDropEffects.Copy) == DragDropEffects.Copy && AllowableFiles != null)
 			{
 					
-				foreach(string files in AllowableFiles)
+				foreach(string file in AllowableFiles)
 				{	
 									
-					string extension = Path.GetExtension(files).ToLower();
+					string extension = Path.GetExtension(file).ToLower();
 					if (extension == ".jpg" || extension == ".png" || extension == ".bmp" 
 						|| extension == ".tif" || extension == ".jpeg" || extension == ".gif")
 					{				
 						try
 						{	
-							AllowableFiles[CurrentLength] = files;
+							AllowableFiles[CurrentLength] = file;
 							CurrentLength ++;
 								
-							Details = true;
+							result = true;
 						}
 						catch (Exception ex)
 						{	
@@ -355,7 +355,7 @@ namespace TelreRo.HomeManager.UserControls
 			}
 			
 			filename = AllowableFiles;
-			return Details;
+			return result;
 			
 		}
 

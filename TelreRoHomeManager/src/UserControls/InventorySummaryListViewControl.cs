@@ -40,7 +40,7 @@ namespace TelreRo.HomeManager.UserControls
 
         #region Instance Members
         private string searchtext;
-        #endregion Instance Memebers
+        #endregion Instance Members
 
         #region Properties
         public string SearchText
@@ -353,9 +353,9 @@ namespace TelreRo.HomeManager.UserControls
             // together.
             if (e.Data.GetDataPresent("FileDrop"))
                 {
-                string[] FoodFight = (string[])e.Data.GetData("FileDrop");
+                string[] fileNames = (string[])e.Data.GetData("FileDrop");
                 int LocationID;
-                int AssetType;
+                int AssetTypeID;
                 int ConditionID;
                 int StatusID;
 
@@ -367,7 +367,7 @@ namespace TelreRo.HomeManager.UserControls
 
                 TelreRo.HomeManager.BLL.AssetTypes dat = new TelreRo.HomeManager.BLL.AssetTypes();
                 dat.LoadAll();
-                AssetType = dat.AssetTypeID;
+                AssetTypeID = dat.AssetTypeID;
 
                 TelreRo.HomeManager.BLL.Conditions dCond = new TelreRo.HomeManager.BLL.Conditions();
                 dCond.LoadAll(); 
@@ -377,7 +377,7 @@ namespace TelreRo.HomeManager.UserControls
                 dStat.LoadAll();
                 StatusID = dStat.StatusID;
 
-                ApplicationModel.AddNewAsset(FoodFight, LocationID, AssetType, ConditionID, StatusID);
+                ApplicationModel.AddNewAsset(fileNames, LocationID, AssetTypeID, ConditionID, StatusID);
                 }
             }
 
