@@ -525,10 +525,10 @@ namespace TelreRo.HomeManager
             assets.Description = InventoryForm.InventoryGeneral.txtDescription.Text;
             assets.Brand = InventoryForm.InventoryGeneral.txtBrand.Text;
             assets.ModelNumber = InventoryForm.InventoryGeneral.txtModel.Text;
-            assets.Location_ID = Convert.ToInt32(((ILookUpField)InventoryForm.InventoryGeneral.cboLocation.SelectedItem).Value);
-            assets.AssetType_ID = Convert.ToInt32(((ILookUpField)InventoryForm.InventoryGeneral.cboCategory.SelectedItem).Value);
-            assets.Status_ID = Convert.ToInt32(((ILookUpField)InventoryForm.InventoryGeneral.cboStatus.SelectedItem).Value);
-            assets.Condition_ID = Convert.ToInt32(((ILookUpField)InventoryForm.InventoryGeneral.cboCondition.SelectedItem).Value);
+            assets.Location_ID = ((ILookUpField)InventoryForm.InventoryGeneral.cboLocation.SelectedItem).Value;
+            assets.AssetType_ID = ((ILookUpField)InventoryForm.InventoryGeneral.cboCategory.SelectedItem).Value;
+            assets.Status_ID = ((ILookUpField)InventoryForm.InventoryGeneral.cboStatus.SelectedItem).Value;
+            assets.Condition_ID = ((ILookUpField)InventoryForm.InventoryGeneral.cboCondition.SelectedItem).Value;
             assets.PurchaseDate = InventoryForm.InventoryGeneral.dtPurchaseDate.Value;
             assets.PurchasedAt = InventoryForm.InventoryGeneral.txtPurchasedAt.Text;
             assets.s_CurrentValue = InventoryForm.InventoryGeneral.currCurrentValue.Text;
@@ -679,7 +679,6 @@ namespace TelreRo.HomeManager
                 InventoryForm.InventoryGeneral.txtModel.Text = string.Empty;
                 InventoryForm.InventoryGeneral.txtPurchasedAt.Text = string.Empty;
                 InventoryForm.InventoryGeneral.dtPurchaseDate.Value = DateTime.Today;
-                InventoryForm.InventoryGeneral.txtPurchasedAt.Text = string.Empty;
                 InventoryForm.InventoryGeneral.currCurrentValue.Text = string.Empty;
                 InventoryForm.InventoryGeneral.currPurchasePrice.Text = string.Empty;
                 InventoryForm.InventoryGeneral.currReplacementValue.Text = string.Empty;

@@ -566,9 +566,8 @@ namespace TelreRo.HomeManager.UserControls
 			if (dataFiles.RowCount > 0 && index > -1)
 			{
 				//make sure we are at the appropriate row
-				int i = 0;
 				dataFiles.Rewind();
-				for (i = 0; i < index; i++) 
+				for (int i = 0; i < index; i++) 
 				{
 					dataFiles.MoveNext();
 				}
@@ -626,9 +625,6 @@ namespace TelreRo.HomeManager.UserControls
 			{
 				dataFiles.Save();
 			}
-			TelreRo.HomeManager.BLL.FileAttachments deleteFile = new TelreRo.HomeManager.BLL.FileAttachments();
-
-
 			foreach (string fid in removedFiles)
 			{
 				if (!fid.Contains("NotSaved"))
@@ -663,7 +659,6 @@ namespace TelreRo.HomeManager.UserControls
 			{
 				foreach (string fileName in filenames)
 				{
-					String ext = System.IO.Path.GetExtension(fileName).ToLower();
 					try
 					{
 						filenames[i] = fileName;

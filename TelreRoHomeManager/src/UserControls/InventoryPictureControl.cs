@@ -100,8 +100,7 @@ namespace TelreRo.HomeManager.UserControls
 			{
 				if (pictures.RowCount > 0)
 				{
-					Byte[] byteBLOBData = pictures.PictureFile;
-					MemoryStream mStream = new System.IO.MemoryStream(byteBLOBData);
+					MemoryStream mStream = new System.IO.MemoryStream(pictures.PictureFile);
 					Bitmap photo = new Bitmap(mStream);
 
 					Image shown = pictureBox2.Image;
@@ -132,8 +131,7 @@ namespace TelreRo.HomeManager.UserControls
 			if (PictureCount > 0 && e.Button == MouseButtons.Left)
 			{
 				string TEMPFilepath = Path.GetTempPath() + "HomeManagerPicture.jpg";
-				Byte[] byteBLOBData = pictures.PictureFile;
-				MemoryStream mStream = new System.IO.MemoryStream(byteBLOBData);
+				MemoryStream mStream = new System.IO.MemoryStream(pictures.PictureFile);
 				Bitmap photo;
 
 				try
@@ -144,8 +142,7 @@ namespace TelreRo.HomeManager.UserControls
 				} 
 				catch (ArgumentException) 
 				{
-					string html = Application.ProductName + " is unable to open this image format.";
-					MessageBoxInformation.Show(html, "Unrecognized image format");
+					MessageBoxInformation.Show(Application.ProductName + " is unable to open this image format.", "Unrecognized image format");
 					return;
 				}
 
@@ -233,7 +230,7 @@ namespace TelreRo.HomeManager.UserControls
 			pictures.MarkAsDeleted();
 			pictures.Save();
 			Build();
-			currentpictureposition = position--;
+			currentpictureposition = position;
 			moveprevious();
 		}
 
@@ -409,9 +406,7 @@ namespace TelreRo.HomeManager.UserControls
 
 		private void toolBarPicture_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
 		{
-			string temp = e.Button.ToolTipText;
-
-			switch (temp)
+			switch (e.Button.ToolTipText)
 			{
 				case "Add a new picture.":
 					addpicture();
