@@ -5,7 +5,7 @@ using Xunit;
 
 namespace TelreRo.HomeManager.Tests
 {
-	/// <summary>Job 12: the generated DAL entities over their procedures, on a new database file.</summary>
+	/// <summary>The generated DAL entities over their procedures, on a new database file.</summary>
 	public class DalTests
 	{
 		public DalTests()

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace TelreRo.HomeManager.Tests
 {
-	/// <summary>Job 9: image files dropped on the list become items with their pictures.</summary>
+	/// <summary>Image files dropped on the list become items with their pictures.</summary>
 	public class DropTests : MainWindowTest
 	{
 		[Fact]
@@ -53,7 +53,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Job 10: the file attachments of the current item.</summary>
+	/// <summary>The file attachments of the current item.</summary>
 	public class AttachmentTests : MainWindowTest
 	{
 		private UserControls.FileAttachments Files
@@ -176,7 +176,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Job 11: the pictures of the current item.</summary>
+	/// <summary>The pictures of the current item.</summary>
 	public class PictureTests : MainWindowTest
 	{
 		[Fact]

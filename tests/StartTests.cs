@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TelreRo.HomeManager.Tests
 {
-	/// <summary>Job 1: the start opens or creates the database and the main window, filter restored.</summary>
+	/// <summary>The start opens or creates the database and the main window, filter restored.</summary>
 	public class StartTests
 	{
 		[Fact]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace TelreRo.HomeManager.Tests
 {
-	/// <summary>Job 2: another database opened from the main window.</summary>
+	/// <summary>Another database opened from the main window.</summary>
 	public class OpenDatabaseTests : MainWindowTest
 	{
 		[Fact]
@@ -52,7 +52,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Job 3: the lookup lists, edited in the browser; the item form's combo boxes follow.</summary>
+	/// <summary>The lookup lists, edited in the browser; the item form's combo boxes follow.</summary>
 	public class LookUpTests : MainWindowTest
 	{
 		[Fact]
@@ -92,7 +92,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Job 4: the list filtered by category or location.</summary>
+	/// <summary>The list filtered by category or location.</summary>
 	public class FilterTests : MainWindowTest
 	{
 		[Fact]
@@ -130,7 +130,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Jobs 5 and 6: an item saved from the item form, selected again in the list.</summary>
+	/// <summary>An item saved from the item form, selected again in the list.</summary>
 	public class SaveAndSelectTests : MainWindowTest
 	{
 		[Fact]
@@ -231,7 +231,7 @@ namespace TelreRo.HomeManager.Tests
 		}
 	}
 
-	/// <summary>Jobs 7 and 8: deleting items from the list, and copying the current item to a new one.</summary>
+	/// <summary>Deleting items from the list, and copying the current item to a new one.</summary>
 	public class ListMenuTests : MainWindowTest
 	{
 		[Fact]
